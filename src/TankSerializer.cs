@@ -4,7 +4,7 @@ using UnityEngine;
 /// Sets a tank's colours and team marker from its owner's properties and carries shot events
 /// through the view's serialization stream.
 /// </summary>
-public class TankSerializer : Photon.MonoBehaviour {
+public class TankSerializer : Photon.MonoBehaviour, IPunObservable {
 
     public Renderer turret;
     public Renderer turretMD;
@@ -59,7 +59,7 @@ public class TankSerializer : Photon.MonoBehaviour {
         fireC.addShot(turret, shotType);
     }
 
-    void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
+    public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
         if (stream.isWriting)
         {

@@ -183,11 +183,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls a method by name, public or not; an exception is logged and the frame goes on.</summary>
+        /// <summary>Calls a method by name, public or not, with the arguments or with none, as the engine's
+        /// messages do; an exception is logged and the frame goes on.</summary>
         internal static bool Call(Component c, string name, object[] args)
         {
             if (c.destroyed || c.pendingDestroy) return false;
             MethodInfo m = FindMethod(c.GetType(), name, args.Length);
+            if (m == null && args.Length > 0 && (m = FindMethod(c.GetType(), name, 0)) != null) args = new object[0];
             if (m == null) return false;
             try { m.Invoke(c, args); }
             catch (TargetInvocationException e)

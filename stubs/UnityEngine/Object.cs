@@ -127,6 +127,14 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>() where T : class
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in components)
+                if (!c.destroyed && c is T t) found.Add(t);
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>() where T : class
         {
             if (!activeInHierarchy) return null;
