@@ -41,6 +41,7 @@ public class MenuPanel : MonoBehaviour {
             toggleColor();
             PlayerPrefs.SetInt("colorPanelOpened",1);
         }
+        InvokeRepeating("updateOnline",0,1);
     }
     //INDEX OF PANEL FOR PANELS ARRAY
     //CLIENT TOGGLE PANEL

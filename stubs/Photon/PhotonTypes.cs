@@ -113,6 +113,8 @@ public class RoomOptions
 {
     public byte maxPlayers;
     public ExitGames.Client.Photon.Hashtable customRoomProperties;
+    /// <summary>The properties the lobby lists; this cloud lists them all.</summary>
+    public string[] customRoomPropertiesForLobby;
 }
 
 public class TypedLobby

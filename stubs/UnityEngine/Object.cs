@@ -60,6 +60,7 @@ namespace UnityEngine
         public int layer;
 
         public Transform transform { get; private set; }
+        public GameObject gameObject { get { return this; } }
         public override string name { get; set; }
 
         public GameObject() : this("New Game Object") { }
