@@ -1,0 +1,58 @@
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The engine stand-in is one world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the game anew through the host, with a new web server.</summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        FB.LogOut();
+        Host.Start();
+    }
+
+    protected static void Run(params string[] lines)
+    {
+        foreach (string line in lines) Assert.Equal("", Host.Run(line));
+    }
+
+    protected static string Text(string name) { return Host.Find(name).GetComponent<Text>().text; }
+    protected static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
+    protected static Connect Hub { get { return Connect.connectOBJ; } }
+
+    protected static void Register(string email, string nickname, string password = "pw")
+    {
+        Run("click LoginPanel showPanel RegisterPanel", "type RegEmail " + email, "type RegNickname " + nickname,
+            "type RegPassword " + password, "click RegisterPanel register", "wait 0.3");
+    }
+
+    /// <summary>A tap on the screen point that shows the object, through the main camera.</summary>
+    protected static string TapAt(GameObject target)
+    {
+        Camera camera = Camera.main;
+        Vector3 p = Quaternion.Inverse(camera.transform.rotation) * (target.transform.position - camera.transform.position);
+        float tan = (float)System.Math.Tan(System.Math.PI / 6);
+        float x = (p.x / p.z / (tan * 1280 / 720f) + 1) / 2 * 1280, y = (p.y / p.z / tan + 1) / 2 * 720;
+        return "tap " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>A registered player past the training, in the menu.</summary>
+    protected static void ToMenu(string nickname = "Ann")
+    {
+        PlayerPrefs.SetInt("training", 1);
+        Register(nickname.ToLower() + "@example.com", nickname);
+        Assert.Equal(1, Application.loadedLevel);
+    }
+
+    /// <summary>In a match of my own on map 0, alone with the warm-up robots.</summary>
+    protected static void ToMatch(int type = 0)
+    {
+        ToMenu();
+        Run("click CustemPanel connectToMap 0", "wait 0.5");
+        Assert.Equal(2, Application.loadedLevel);
+    }
+}
