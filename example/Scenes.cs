@@ -82,7 +82,9 @@ static class Scenes
 
         GameObject preview = Make.Obj("TanksPreview");
         for (int i = 0; i < 4; i++) Make.Obj("TankPreview" + i, preview.transform, i == 0);
-        Make.Comp<PreviewCamera>("PreviewCamera").target = preview.transform;
+        PreviewCamera previewCamera = Make.Comp<PreviewCamera>("PreviewCamera");
+        previewCamera.target = preview.transform;
+        previewCamera.transform.position = new Vector3(0, 2, -5);
 
         MenuPanel menu = Make.Comp<MenuPanel>("Menu");
         menu.colorPanel = Make.Popup("ColorPanel", null, true).GetComponent<Animation>();

@@ -2,18 +2,22 @@ using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 // The engine stand-in is one world: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts the game anew through the host, with a new web server.</summary>
-public abstract class GameTest
+public abstract class GameTest : System.IDisposable
 {
     protected GameTest()
     {
         FB.LogOut();
         Host.Start();
     }
+
+    /// <summary>No script threw along the way.</summary>
+    public void Dispose() { Assert.Empty(Engine.errors); }
 
     protected static void Run(params string[] lines)
     {
@@ -28,6 +32,13 @@ public abstract class GameTest
     {
         Run("click LoginPanel showPanel RegisterPanel", "type RegEmail " + email, "type RegNickname " + nickname,
             "type RegPassword " + password, "click RegisterPanel register", "wait 0.3");
+    }
+
+    /// <summary>Another client in a room of the given map and mode, with the properties a client sets.</summary>
+    protected static void JoinAs(string player, string room, int map, int type, int team)
+    {
+        PhotonCloud.Join(player, room, new Hashtable { { "map", map }, { "type", type }, { "gameTime", 5 } },
+            new Hashtable { { "team", team }, { "kills", 0 }, { "deaths", 0 }, { "level", 1 }, { "powerCard", -1 }, { "Color", Vector3.one } });
     }
 
     /// <summary>A tap on the screen point that shows the object, through the main camera.</summary>

@@ -129,4 +129,90 @@ public class MenuTests : GameTest
         Relogin();
         Assert.Equal(0, Hub.myTankType);
     }
+
+    [Fact]
+    public void FriendsAreAddedByNicknameWithTheirStatusAndRoomToJoin()
+    {
+        ToMenu("Bob");
+        Run("click Logout logout", "wait 0.2");
+        ToMenu("Ann");
+        Run("click Menu togglePanel 3", "click FriendsPanel showPopup AddFriendPopup", "type FriendNickname Bob", "click FriendsPanel addFriend FriendNickname");
+        Run("type FriendNickname Nobody", "click FriendsPanel addFriend FriendNickname", "wait 0.2");
+        Assert.Equal(new[] { "Bob" }, Hub.friends);
+        Assert.Equal("Offline", Text("Status"));
+        Run("join Bob 4-9", "wait 4");
+        Assert.Equal("Online, Inside 'Harbor' Room", Text("Status"));
+        Assert.Equal("Online Friends:1", Text("OnlineFriends"));
+        Run("click FI.4-9 click");
+        Assert.Equal("Do you want to join Bob room?", Text("JoinBodyText"));
+        Run("leave Bob", "click FriendsPanel joinBtn", "wait 0.2");
+        Assert.Equal("Join Failed", Text("PopupTitle"));
+        Run("join Bob 4-9", "click FriendsPanel joinBtn", "wait 0.5");
+        Assert.Equal(6, Application.loadedLevel);
+        Assert.Equal(2, PhotonNetwork.room.playerCount);
+    }
+
+    [Fact]
+    public void LinkingFacebookImportsFacebookFriendsAndInvitesEarnCoins()
+    {
+        FacebookAccount.Id = "200";
+        ToMenu("Bob");
+        Run("click IFBBtn click", "wait 0.2", "click Logout logout", "wait 0.2");
+        FacebookAccount.Id = "100";
+        FacebookAccount.FriendIds = new[] { "200" };
+        ToMenu("Ann");
+        Run("click IFBBtn click", "wait 0.2");
+        Assert.Equal(new[] { "Bob" }, Hub.friends);
+        Assert.Equal("Bob", Host.Find("FI.").GetComponentInChildren<Text>().text);
+        FacebookAccount.InviteeIds = new[] { "300", "301" };
+        Host.Start(Hub.serverURL);
+        PlayerPrefs.SetInt("training", 1);
+        Run("click FBBtn click", "wait 0.2", "click InviteFBBtn click");
+        Assert.Equal("Ann", Hub.nickname);
+        Assert.Equal("Coins: 250", Text("CoinsText"));
+    }
+
+    [Fact]
+    public void TheRoomBrowserCountsRoomsPerMapByModeAndJoinsOrCreates()
+    {
+        ToMenu();
+        Run("click Menu togglePanel 1", "join Bob 4-1", "join Cy 4-2", "join Dan 7-1", "wait 0.1");
+        Assert.Equal("ROOMS:2", Text("MapRooms4"));
+        Assert.Equal("ROOMS:1", Text("MapRooms7"));
+        Run("click CustemPanel changeGameType", "click CustemPanel changeGameType");
+        Assert.Equal("Mode: ◄ Team Death Match ►", Text("GameTypeText"));
+        Assert.Equal("ROOMS:0", Text("MapRooms4"));
+        Run("click CustemPanel changeGameType", "click CustemPanel connectToMap 4", "wait 0.5");
+        Assert.Equal(6, Application.loadedLevel);
+        Assert.Equal(2, PhotonNetwork.playerList.Length);
+        Run("click ExitPanel exitBattle", "wait 0.5", "click CustemPanel connectToMap 5", "wait 0.5");
+        Assert.Equal(7, Application.loadedLevel);
+        Assert.Single(PhotonNetwork.playerList);
+    }
+
+    [Fact]
+    public void QuickGamesJoinARoomOfTheirModeOrCreateOne()
+    {
+        ToMenu();
+        JoinAs("Bob", "2-1", 2, 1, 0);
+        Run("click QuickGame qucikSingle", "wait 0.5");
+        Assert.Equal(0, Hub.nowGameType);
+        Assert.Single(PhotonNetwork.playerList);
+        Run("click ExitPanel exitBattle", "wait 0.5", "click QuickGame quickTeam", "wait 0.5");
+        Assert.Equal("2-1", PhotonNetwork.room.name);
+        Assert.Equal(1, Hub.nowGameType);
+    }
+
+    [Fact]
+    public void TheLevelLockShowsBelowLevelTwoAndThePreviewTurnsAroundTheTank()
+    {
+        ToMenu();
+        Assert.True(Active("LevelLock"));
+        Vector3 before = Host.Find("PreviewCamera").transform.position;
+        Hub.sxc += 100;
+        Hub.updAsi();
+        Relogin();
+        Assert.False(Active("LevelLock"));
+        Assert.NotEqual(before, Host.Find("PreviewCamera").transform.position);
+    }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Xunit;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>The account, level, coin and team rules that the jobs rest on.</summary>
 public class RulesTests : GameTest
@@ -50,8 +49,7 @@ public class RulesTests : GameTest
     public void ATeamMatchPutsMeOnTheSmallerSideAndEachTeamOnItsHalfOfTheSpawnPoints()
     {
         ToMenu();
-        Hashtable room = new Hashtable { { "map", 3 }, { "type", 1 }, { "gameTime", 5 } };
-        PhotonCloud.Join("Bob", "3-1", room, new Hashtable { { "team", 0 }, { "kills", 0 }, { "deaths", 0 }, { "level", 1 }, { "powerCard", -1 }, { "Color", Vector3.one } });
+        JoinAs("Bob", "3-1", 3, 1, 0);
         Hub.connectToRoom("3-1");
         Run("wait 0.5");
         Assert.Equal(5, Application.loadedLevel);
