@@ -58,6 +58,7 @@ class Prefabs : IPunPrefabPool
         body.AddComponent<Rigidbody>();
         Make.Sound(body);
         ShotMotion motion = body.AddComponent<ShotMotion>();
+        motion.numOfRef = 0;
         motion.Capsule = body;
         motion.Particals = Make.Comp<ParticleSystem>("Particals", root.transform).gameObject;
         Make.Obj("BigShot", root.transform, false);

@@ -42,10 +42,12 @@ public abstract class GameTest : System.IDisposable
     }
 
     /// <summary>A tap on the screen point that shows the object, through the main camera.</summary>
-    protected static string TapAt(GameObject target)
+    protected static string TapAt(GameObject target) { return TapAt(target.transform.position); }
+
+    protected static string TapAt(Vector3 target)
     {
         Camera camera = Camera.main;
-        Vector3 p = Quaternion.Inverse(camera.transform.rotation) * (target.transform.position - camera.transform.position);
+        Vector3 p = Quaternion.Inverse(camera.transform.rotation) * (target - camera.transform.position);
         float tan = (float)System.Math.Tan(System.Math.PI / 6);
         float x = (p.x / p.z / (tan * 1280 / 720f) + 1) / 2 * 1280, y = (p.y / p.z / tan + 1) / 2 * 720;
         return "tap " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -60,10 +62,18 @@ public abstract class GameTest : System.IDisposable
     }
 
     /// <summary>In a match of my own on map 0, alone with the warm-up robots.</summary>
-    protected static void ToMatch(int type = 0)
+    protected static void ToMatch()
     {
         ToMenu();
         Run("click CustemPanel connectToMap 0", "wait 0.5");
         Assert.Equal(2, Application.loadedLevel);
+    }
+
+    /// <summary>In a started match with Bob, whose tank does nothing until told.</summary>
+    protected static void ToRealMatch()
+    {
+        ToMatch();
+        Run("join Bob", "wait 0.2");
+        Assert.True(Hub.realStart);
     }
 }
