@@ -144,7 +144,7 @@ public static class Host
         Engine.SetTouches(new Touch { fingerId = 1, position = to, phase = TouchPhase.Ended });
     }
 
-    /// <summary>Another client connects; with a room (mine by default) it joins it, and in my room its tank is made.</summary>
+    /// <summary>Another client connects; with a room (mine by default) it joins it, and in my room its tank is made at a spawn point away from mine.</summary>
     static void Join(string player, string roomName)
     {
         if (roomName == null && PhotonNetwork.inRoom) roomName = PhotonNetwork.room.name;
@@ -160,8 +160,10 @@ public static class Host
         Hashtable props = new Hashtable { { "kills", 0 }, { "deaths", 0 }, { "level", 1 }, { "powerCard", -1 }, { "team", red > blue ? 1 : 0 }, { "Color", color } };
         PhotonCloud.Join(player, roomName, room, props);
         if (mine == null || mine.name != roomName || Application.loadedLevel < 2) return;
-        Transform spawns = GameObject.Find("SpawnPoints").transform;
-        Transform point = spawns.GetChild(UnityEngine.Random.Range(0, spawns.childCount));
+        GameObject myTank = Connect.connectOBJ.myTank;
+        Transform[] free = GameObject.Find("SpawnPoints").transform.Cast<Transform>()
+            .Where(t => myTank == null || Vector3.Distance(t.position, myTank.transform.position) > 2).ToArray();
+        Transform point = free[UnityEngine.Random.Range(0, free.Length)];
         PhotonCloud.MakeTank(player, "Tank0", point.position, point.rotation);
     }
 

@@ -64,4 +64,51 @@ public class MatchTests : GameTest
         Assert.Equal(0.8f, Hub.lifeRect.anchorMax.x);
         Assert.True(Host.Find("DamageUI").GetComponent<Image>().color.a > 0.3f);
     }
+
+    [Fact]
+    public void PowerCardsSpeedUpTheTankOrItsReload()
+    {
+        ToMenu();
+        Hub.myPowerCard = 0;
+        Run("click QuickGame quick", "wait 0.5");
+        Assert.Equal(7, Hub.myTank.GetComponent<Controller>().speed);
+        Assert.Equal(0.4f, Hub.myTank.GetComponent<FireController>().reloadTime);
+        Run("click ExitPanel exitBattle", "wait 0.5");
+        Hub.myPowerCard = 1;
+        Run("click QuickGame quick", "wait 0.5");
+        Assert.Equal(5, Hub.myTank.GetComponent<Controller>().speed);
+        Assert.Equal(0.3f, Hub.myTank.GetComponent<FireController>().reloadTime, 3);
+    }
+
+    [Fact]
+    public void PowerCardsHealOnHitsAndKillsAddDamageAndDelayDeath()
+    {
+        ToRealMatch();
+        Hub.myPowerCard = 4;
+        HitBy("Bob", 1);
+        Assert.Equal(85, MyHealth.health);
+        Hub.myPowerCard = 5;
+        Run("rpc Bob showBExplosion " + PhotonNetwork.player.ID);
+        Assert.Equal(100, MyHealth.health);
+        Hub.myPowerCard = -1;
+        PhotonNetwork.otherPlayers[0].customProperties["powerCard"] = 3;
+        HitBy("Bob", 1);
+        Assert.Equal(75, MyHealth.health);
+        Hub.myPowerCard = 2;
+        HitBy("Bob", 3);
+        Assert.Equal(0, MyHealth.health);
+        Run("wait 4");
+        Assert.True(Hub.myTank);
+        Run("wait 1.2");
+        Assert.False(Hub.myTank);
+    }
+
+    /// <summary>The player's tank fires the given number of shots at mine, and they land.</summary>
+    static void HitBy(string player, int shots)
+    {
+        float health = MyHealth.health;
+        for (int i = 0; i < shots; i++) Run("shoot " + player + " 0");
+        for (int i = 0; i < 40 && Named("Shot(Clone)").Length > 0; i++) Run("wait 0.1");
+        Assert.NotEqual(health, MyHealth.health);
+    }
 }
