@@ -106,9 +106,57 @@ public class MatchTests : GameTest
     /// <summary>The player's tank fires the given number of shots at mine, and they land.</summary>
     static void HitBy(string player, int shots)
     {
-        float health = MyHealth.health;
+        HealthSystem mine = MyHealth;
+        float health = mine.health;
         for (int i = 0; i < shots; i++) Run("shoot " + player + " 0");
         for (int i = 0; i < 40 && Named("Shot(Clone)").Length > 0; i++) Run("wait 0.1");
-        Assert.NotEqual(health, MyHealth.health);
+        Assert.NotEqual(health, mine.health);
+    }
+
+    [Fact]
+    public void AKilledTankShowsItsKillerAndRespawnsAfterThreeSecondsAndDangerZonesKill()
+    {
+        ToRealMatch();
+        HitBy("Bob", 5);
+        Run("wait 0.2");
+        Assert.Equal("Killed by Bob", Text("LogMessage"));
+        Assert.True(Active("RespawnBar"));
+        Assert.Equal("Deaths: 1", Text("deaths"));
+        Run("wait 2");
+        Assert.False(Hub.myTank);
+        Run("wait 1");
+        Assert.Equal(100, MyHealth.health);
+        Assert.False(Active("LogPanel"));
+        Vector3 d = new Vector3(0, 0, 9) - Hub.myTank.transform.position;
+        Run("wait 0.3", "axis " + (d.x / d.magnitude).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (d.z / d.magnitude).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        for (int i = 0; i < 40 && Hub.myTank; i++) Run("wait 0.1");
+        Assert.Equal("Killed by Ann", Text("LogMessage"));
+        Assert.Equal("Deaths: 2", Text("deaths"));
+    }
+
+    [Fact]
+    public void WarmUpRobotsRoamTurnShootDieAsMyKillsAndAreReplaced()
+    {
+        ToMatch();
+        GameObject[] robots = Named("RoboTank(Clone)");
+        Assert.Equal(3, robots.Length);
+        Vector3[] at = robots.Select(r => r.transform.position).ToArray();
+        Run("wait 1");
+        Assert.All(robots, r => Assert.NotEqual(at[System.Array.IndexOf(robots, r)], r.transform.position));
+        bool turned = false, shot = false;
+        for (int i = 0; i < 100 && !(turned && shot); i++, Run("wait 0.1"))
+        {
+            turned |= Named("RoboTank(Clone)").Any(r => r.transform.rotation.y != 0);
+            shot |= Named("Shot(Clone)").Any(s => s.GetComponentInChildren<ShotMotion>().owner == null);
+        }
+        Assert.True(turned && shot);
+        for (int type = 1; type < 7; type++) Run("click WeaponType change");
+        for (int i = 0; i < 100 && Text("youkill") == "Kills: 0"; i++)
+        {
+            GameObject target = Hub.myTank ? Named("RoboTank(Clone)").OrderBy(r => Vector3.Distance(r.transform.position, Hub.myTank.transform.position)).First() : null;
+            Run(target && Vector3.Distance(target.transform.position, Hub.myTank.transform.position) < 18 ? TapAt(target) : "wait 0.1", "wait 0.3");
+        }
+        Assert.NotEqual("Kills: 0", Text("youkill"));
+        Assert.Equal(3, Named("RoboTank(Clone)").Length);
     }
 }
