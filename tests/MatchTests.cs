@@ -159,4 +159,41 @@ public class MatchTests : GameTest
         Assert.NotEqual("Kills: 0", Text("youkill"));
         Assert.Equal(3, Named("RoboTank(Clone)").Length);
     }
+
+    [Fact]
+    public void ASecondPlayerStartsTheRealMatchWithTimerRankAndScoresReset()
+    {
+        ToMatch();
+        for (int i = 0; i < 100 && Text("deaths") == "Deaths: 0"; i++) Run("wait 0.2");
+        Assert.NotEqual("Deaths: 0", Text("deaths"));
+        Run("join Bob", "wait 1.2");
+        Assert.True(Hub.realStart);
+        Assert.Empty(Named("RoboTank(Clone)"));
+        Assert.Equal("Deaths: 0", Text("deaths"));
+        string time = Text("Timer");
+        Assert.Matches("04:5[89]", time);
+        Assert.Equal("1ST", Text("Order"));
+        PhotonNetwork.otherPlayers[0].customProperties["kills"] = 1;
+        Run("wait 1");
+        Assert.Equal("2ND", Text("Order"));
+        Assert.NotEqual(time, Text("Timer"));
+    }
+
+    [Fact]
+    public void InATeamMatchTeamScoresAddUpAndTeammatesDoNotHurtEachOther()
+    {
+        ToMenu();
+        Run("click QuickGame quickTeam", "wait 0.5", "join Bob", "wait 0.5");
+        JoinAs("Dan", PhotonNetwork.room.name, 0, 1, 0);
+        PhotonCloud.MakeTank("Dan", "Tank0", new Vector3(0, 0, -10), Quaternion.identity);
+        PhotonNetwork.otherPlayers.First(p => p.name == "Dan").customProperties["kills"] = 2;
+        Run("wait 1");
+        Assert.True(Active("BlueTeamBox"));
+        Assert.Equal("2", Text("RedTeam"));
+        Assert.Equal("0", Text("BlueTeam"));
+        Run("shoot Dan 0", "wait 3");
+        Assert.Equal(100, MyHealth.health);
+        HitBy("Bob", 1);
+        Assert.Equal(80, MyHealth.health);
+    }
 }
