@@ -1,4 +1,5 @@
 using System.Linq;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -195,5 +196,49 @@ public class MatchTests : GameTest
         Assert.Equal(100, MyHealth.health);
         HitBy("Bob", 1);
         Assert.Equal(80, MyHealth.health);
+    }
+
+    [Fact]
+    public void TheBackKeyPausesWithTheScoreboardAndExitSavesCoinsAndItemsThenShowsTheMenu()
+    {
+        ToRealMatch();
+        Run("click WeaponType change", TapAt(Vector3.zero), "key Escape");
+        Assert.True(Active("PausePanel"));
+        Assert.False(Joystick.joystickEnabled);
+        Run("click PausePanel showLog", "wait 0.5");
+        Assert.False(Active("PausePanel"));
+        Assert.Equal(new[] { "Ann", "Bob" }, Host.Find("LogPanel").transform.Cast<Transform>().Skip(6).Select(t => t.GetChild(1).GetComponent<Text>().text).OrderBy(n => n));
+        Run("click LogPanel hideLogPanel", "key Escape", "click PausePanel showExitPanel", "click ExitPanel exitBattle", "wait 0.3");
+        Assert.Equal(1, Application.loadedLevel);
+        Host.Start(Hub.serverURL);
+        PlayerPrefs.SetInt("training", 1);
+        Run("type Email ann@example.com", "type Password pw", "click LoginPanel login", "wait 0.2");
+        Assert.Equal(9, Hub.weapons[1]);
+    }
+
+    [Fact]
+    public void TheMatchEndsWithResultsCoinsScoreALevelUpToShareAndTheMenu()
+    {
+        ToMenu();
+        FacebookAccount.Id = "100";
+        Run("click Menu togglePanel 3", "click IFBBtn click", "wait 0.2");
+        Hub.sxc += 90;
+        JoinAs("Bob", "2-1", 2, 1, 0);
+        Hub.connectToRoom("2-1");
+        Run("wait 1");
+        PhotonCloud.MakeTank("Bob", "Tank0", new Vector3(0, 0, -10), Quaternion.identity);
+        Run("rpc Bob showBExplosion " + PhotonNetwork.player.ID, "wait 300");
+        Assert.Equal("Match Ended", Text("LogMessage"));
+        Assert.Equal("VICTORY!", Text("TeamResult"));
+        Assert.Equal("You have earned <color=yellow>15</color> coins!", Text("LevelUpCoins"));
+        Assert.Equal("2", Text("LevelUpLevel"));
+        Assert.True(Active("ShareBtn"));
+        Run("click LevelUpPopup share", "wait 9");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Coins: 215", Text("CoinsText"));
+        Host.Start(Hub.serverURL);
+        PlayerPrefs.SetInt("training", 1);
+        Run("type Email ann@example.com", "type Password pw", "click LoginPanel login", "wait 0.2");
+        Assert.Equal(1988 + 110, Hub.sxc);
     }
 }
