@@ -241,4 +241,44 @@ public class MatchTests : GameTest
         Run("type Email ann@example.com", "type Password pw", "click LoginPanel login", "wait 0.2");
         Assert.Equal(1988 + 110, Hub.sxc);
     }
+
+    [Fact]
+    public void AnotherPlayersTankWearsItsColourAndTeamAndItsReportedDeathIsMyKill()
+    {
+        ToRealMatch();
+        TankSerializer bob = Named("Tank0(Clone)").Select(t => t.GetComponent<TankSerializer>()).Single(t => !t.photonView.isMine);
+        Vector3 color = (Vector3)bob.photonView.owner.customProperties["Color"];
+        Assert.Equal(new Color(color.x, color.y, color.z), bob.body.material.color);
+        Assert.Equal(new Color(0, 0, 1), bob.teamColor.material.color);
+        Assert.False(bob.GetComponent<Rigidbody>());
+        Run("rpc Bob showBExplosion " + PhotonNetwork.player.ID);
+        Assert.Equal("Kills: 1", Text("youkill"));
+        Assert.Equal(1, (int)PhotonNetwork.player.customProperties["kills"]);
+    }
+
+    [Fact]
+    public void SoundMusicAndVibrationFollowTheSettings()
+    {
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        ToMenu();
+        Run("toggle MusicToggle off", "toggle SoundToggle off", "toggle VibrateToggle off", "click SettingsPanel Save");
+        PlayAndGetHit(true);
+        Assert.DoesNotContain("vibrate", log.ToString());
+        Run("click ExitPanel exitBattle", "leave Bob", "wait 0.5", "toggle MusicToggle on", "toggle SoundToggle on", "toggle VibrateToggle on", "click SettingsPanel Save");
+        PlayAndGetHit(false);
+        System.Console.SetOut(console);
+        Assert.Contains("vibrate(100)", log.ToString());
+    }
+
+    static void PlayAndGetHit(bool muted)
+    {
+        Run("click QuickGame quick", "wait 0.5", "join Bob", "wait 0.2");
+        Run(TapAt(Vector3.zero));
+        Assert.Equal(muted, Named("ShotFire(Clone)").Single().GetComponent<AudioSource>().mute);
+        Assert.Equal(muted, Host.Find("Music").GetComponent<AudioSource>().mute);
+        Assert.Equal(!muted, Host.Find("Music").GetComponent<AudioSource>().isPlaying);
+        HitBy("Bob", 1);
+    }
 }
