@@ -247,19 +247,20 @@ static class Scenes
         log.powerImages = Make.Array(6, i => new Sprite { name = "PowerCard" + i });
     }
 
-    // DUMMIES "<name>-<event>", THE TRIGGER THAT SHOWS THE FIRE POPUP, AND THE EVENT POPUPS
+    // DUMMIES "<name>-<event>", THE ZONE TO DRIVE INTO THAT SHOWS THE FIRE POPUP (OFF THE LINES OF FIRE), AND THE EVENT POPUPS
     static void Training()
     {
         TrainingController training = Make.Comp<TrainingController>("TrainingCT");
-        training.transform.position = new Vector3(-5, 0, 0);
-        Make.Box(training.gameObject, new Vector3(2, 2, 24), true);
+        training.transform.position = new Vector3(0, 0, -9);
+        training.gameObject.layer = 2;
+        Make.Box(training.gameObject, new Vector3(6, 2, 4), true);
         training.moveTank = Make.Popup("MovePopup");
         training.fire = Make.Popup("FirePopup");
         training.changeWeapon = Make.Popup("ChangeWeaponPopup");
         training.exit = Make.Popup("ExitTrainingPopup");
         training.exit.AddComponent<ExitPopup>();
-        Dummy("Dummy-2", new Vector3(5, 0, 0));
-        Dummy("Dummy-3", new Vector3(10, 0, 0));
+        Dummy("Dummy-2", new Vector3(5, 0, 6));
+        Dummy("Dummy-3", new Vector3(10, 0, 6));
     }
 
     static void Dummy(string name, Vector3 position)

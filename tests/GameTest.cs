@@ -41,6 +41,15 @@ public abstract class GameTest : System.IDisposable
             new Hashtable { { "team", team }, { "kills", 0 }, { "deaths", 0 }, { "level", 1 }, { "powerCard", -1 }, { "Color", Vector3.one } });
     }
 
+    /// <summary>Holds the arrow keys toward the point until my tank gets there or is gone.</summary>
+    protected static void DriveTo(Vector3 point)
+    {
+        Vector3 d = (point - Connect.connectOBJ.myTank.transform.position).normalized;
+        Run("axis " + d.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + d.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        for (int i = 0; i < 60 && Connect.connectOBJ.myTank && Vector3.Distance(Connect.connectOBJ.myTank.transform.position, point) > 1; i++) Run("wait 0.05");
+        Run("axis 0 0");
+    }
+
     /// <summary>A tap on the screen point that shows the object, through the main camera.</summary>
     protected static string TapAt(GameObject target) { return TapAt(target.transform.position); }
 

@@ -89,9 +89,9 @@ public class LoginTests : GameTest
         Run("wait 1");
         Assert.Equal(17, Application.loadedLevel);
         Assert.True(Active("MovePopup"));
-        float x = Hub.myTank.transform.position.x;
-        Run("axis " + (x < -5 ? 1 : -1) + " 0", "wait 4.5", "axis 0 0");
+        DriveTo(new Vector3(0, 0, -9));
         Assert.True(Active("FirePopup"));
+        DriveTo(new Vector3(0, 0, -3));
         for (int i = 0; i < 30 && (GameObject.Find("Dummy-2") || GameObject.Find("Dummy-3")); i++)
             Run(TapAt(GameObject.Find("Dummy-2") ?? GameObject.Find("Dummy-3")), "wait 0.5");
         Run("wait 2");

@@ -128,9 +128,8 @@ public class MatchTests : GameTest
         Run("wait 1");
         Assert.Equal(100, MyHealth.health);
         Assert.False(Active("LogPanel"));
-        Vector3 d = new Vector3(0, 0, 9) - Hub.myTank.transform.position;
-        Run("wait 0.3", "axis " + (d.x / d.magnitude).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (d.z / d.magnitude).ToString(System.Globalization.CultureInfo.InvariantCulture));
-        for (int i = 0; i < 40 && Hub.myTank; i++) Run("wait 0.1");
+        Run("wait 0.3");
+        DriveTo(new Vector3(0, 0, 9));
         Assert.Equal("Killed by Ann", Text("LogMessage"));
         Assert.Equal("Deaths: 2", Text("deaths"));
     }
