@@ -162,7 +162,7 @@ public static class Host
         if (mine == null || mine.name != roomName || Application.loadedLevel < 2) return;
         GameObject myTank = Connect.connectOBJ.myTank;
         Transform[] free = GameObject.Find("SpawnPoints").transform.Cast<Transform>()
-            .Where(t => myTank == null || Vector3.Distance(t.position, myTank.transform.position) > 2).ToArray();
+            .Where(t => myTank == null || (t.position - myTank.transform.position).magnitude > 2).ToArray();
         Transform point = free[UnityEngine.Random.Range(0, free.Length)];
         PhotonCloud.MakeTank(player, "Tank0", point.position, point.rotation);
     }

@@ -104,13 +104,8 @@ class Prefabs : IPunPrefabPool
 
     static GameObject Tank(string name, float speed)
     {
-        GameObject root = Make.Obj(name);
-        root.tag = "Player";
-        root.layer = 8;
-        Make.Box(root, new Vector3(2, 1, 1.4f));
-        root.AddComponent<Rigidbody>();
-        root.AddComponent<Animation>();
-        PhotonView view = root.AddComponent<PhotonView>();
+        GameObject root = Body(name);
+        PhotonView view = root.GetComponent<PhotonView>();
         Controller controller = root.AddComponent<Controller>();
         controller.speed = speed;
         FireController fire = root.AddComponent<FireController>();
@@ -135,13 +130,7 @@ class Prefabs : IPunPrefabPool
 
     static GameObject Robot()
     {
-        GameObject root = Make.Obj("RoboTank");
-        root.tag = "Player";
-        root.layer = 8;
-        Make.Box(root, new Vector3(2, 1, 1.4f));
-        root.AddComponent<Rigidbody>();
-        root.AddComponent<Animation>();
-        root.AddComponent<PhotonView>();
+        GameObject root = Body("RoboTank");
         HealthSystem health = root.AddComponent<HealthSystem>();
         health.isRobo = true;
         health.bexplosion = bexplosion;
@@ -155,6 +144,19 @@ class Prefabs : IPunPrefabPool
         fire.firePosition = FirePosition(fire.turret);
         fire.sFire = sFire;
         fire.shot = shot;
+        return root;
+    }
+
+    // A TANK'S BODY: TAGGED "Player" ON LAYER 8, WITH ITS BOX, BODY, FIRE ANIMATION AND VIEW
+    static GameObject Body(string name)
+    {
+        GameObject root = Make.Obj(name);
+        root.tag = "Player";
+        root.layer = 8;
+        Make.Box(root, new Vector3(2, 1, 1.4f));
+        root.AddComponent<Rigidbody>();
+        root.AddComponent<Animation>();
+        root.AddComponent<PhotonView>();
         return root;
     }
 

@@ -46,7 +46,7 @@ public abstract class GameTest : System.IDisposable
     {
         Vector3 d = (point - Connect.connectOBJ.myTank.transform.position).normalized;
         Run("axis " + d.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + d.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        for (int i = 0; i < 60 && Connect.connectOBJ.myTank && Vector3.Distance(Connect.connectOBJ.myTank.transform.position, point) > 1; i++) Run("wait 0.05");
+        for (int i = 0; i < 60 && Connect.connectOBJ.myTank && (Connect.connectOBJ.myTank.transform.position - point).magnitude > 1; i++) Run("wait 0.05");
         Run("axis 0 0");
     }
 

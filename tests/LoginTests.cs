@@ -111,7 +111,7 @@ public class LoginTests : GameTest
         ToMenu();
         Run("click Logout logout", "wait 0.2");
         Assert.Equal(0, Application.loadedLevel);
-        Assert.False(PhotonNetwork.connected);
+        Assert.Equal(0, PhotonNetwork.countOfPlayers);
         Assert.Equal("", PlayerPrefs.GetString("email"));
     }
 }

@@ -153,8 +153,8 @@ public class MatchTests : GameTest
         for (int type = 1; type < 7; type++) Run("click WeaponType change");
         for (int i = 0; i < 100 && Text("youkill") == "Kills: 0"; i++)
         {
-            GameObject target = Hub.myTank ? Named("RoboTank(Clone)").OrderBy(r => Vector3.Distance(r.transform.position, Hub.myTank.transform.position)).First() : null;
-            Run(target && Vector3.Distance(target.transform.position, Hub.myTank.transform.position) < 18 ? TapAt(target) : "wait 0.1", "wait 0.3");
+            GameObject target = Hub.myTank ? Named("RoboTank(Clone)").OrderBy(r => (r.transform.position - Hub.myTank.transform.position).magnitude).First() : null;
+            Run(target && (target.transform.position - Hub.myTank.transform.position).magnitude < 18 ? TapAt(target) : "wait 0.1", "wait 0.3");
         }
         Assert.NotEqual("Kills: 0", Text("youkill"));
         Assert.Equal(3, Named("RoboTank(Clone)").Length);

@@ -149,7 +149,7 @@ public class MenuTests : GameTest
         Assert.Equal("Join Failed", Text("PopupTitle"));
         Run("join Bob 4-9", "click FriendsPanel joinBtn", "wait 0.5");
         Assert.Equal(6, Application.loadedLevel);
-        Assert.Equal(2, PhotonNetwork.room.playerCount);
+        Assert.Equal(2, PhotonNetwork.playerList.Length);
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public static class PhotonNetwork
     public static bool isMessageQueueRunning = true;
     public static List<FriendInfo> Friends { get; private set; }
 
-    public static bool connected { get { return player.connected; } }
+    static bool connected { get { return player.connected; } }
     public static Room room { get { return player.room; } }
     public static bool inRoom { get { return player.room != null; } }
     public static bool isMasterClient { get { return offline || player.isMasterClient; } }

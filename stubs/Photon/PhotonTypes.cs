@@ -75,16 +75,14 @@ public class PhotonPlayer
         foreach (PhotonPlayer p in PhotonNetwork.playerList) if (p.ID == ID) return p;
         return null;
     }
-
-    public override string ToString() { return name + " #" + ID; }
 }
 
 public class RoomInfo
 {
     public string name { get; internal set; }
     public ExitGames.Client.Photon.Hashtable customProperties { get; internal set; } = new ExitGames.Client.Photon.Hashtable();
-    public int maxPlayers { get; internal set; }
-    public bool open { get; internal set; } = true;
+    internal int maxPlayers;
+    internal bool open = true;
     public bool visible { get; set; } = true;
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     public int playerCount { get { return players.Count; } }

@@ -16,7 +16,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public bool isPlaying { get; private set; }
 
         public AnimationState this[string clip]
         {
@@ -28,8 +27,8 @@ namespace UnityEngine
             }
         }
 
-        public bool Play() { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
+        public bool Play() { return true; }
+        public void Stop() { }
     }
 
     public class AudioClip : Object { }
