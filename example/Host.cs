@@ -126,7 +126,7 @@ public static class Host
             Text text = g.GetComponent<Text>();
             InputField field = g.GetComponent<InputField>();
             if (text != null && g.activeInHierarchy) s.Append("\n  " + g.name + ": " + text.text);
-            if (field != null) s.Append("\n  " + g.name + ": " + field.text);
+            if (field != null) s.Append("\n  " + g.name + ": " + field.text + (field.colors.normalColor.g < 1 ? " (marked)" : ""));
         }
         return s.ToString();
     }

@@ -121,7 +121,7 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Debug.Log("Android " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
-            return Make<T>(methodName + "(" + string.Join(", ", args) + ")");
+            return Make<T>(className + "." + methodName + "(" + string.Join(", ", args) + ")");
         }
 
         public void Call(string methodName, params object[] args) { Call<object>(methodName, args); }
