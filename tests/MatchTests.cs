@@ -164,7 +164,7 @@ public class MatchTests : GameTest
     public void ASecondPlayerStartsTheRealMatchWithTimerRankAndScoresReset()
     {
         ToMatch();
-        for (int i = 0; i < 100 && Text("deaths") == "Deaths: 0"; i++) Run("wait 0.2");
+        DriveTo(new Vector3(0, 0, 9));
         Assert.NotEqual("Deaths: 0", Text("deaths"));
         Run("join Bob", "wait 1.2");
         Assert.True(Hub.realStart);
