@@ -171,18 +171,8 @@ public static class Host
     static void Shoot(string player, int type)
     {
         GameObject mine = Connect.connectOBJ.myTank;
-        GameObject its = FindTank(player);
+        PhotonView its = PhotonCloud.ViewOf(player);
         Vector3 d = mine != null && its != null ? mine.transform.position - its.transform.position : Vector3.right;
         PhotonCloud.Receive(player, type, Quaternion.LookRotation(new Vector3(d.z, 0, -d.x)));
-    }
-
-    static GameObject FindTank(string player)
-    {
-        foreach (GameObject root in Engine.Roots)
-        {
-            PhotonView view = root.GetComponent<PhotonView>();
-            if (view != null && view.owner != null && view.owner.name == player) return root;
-        }
-        return null;
     }
 }

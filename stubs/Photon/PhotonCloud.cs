@@ -26,7 +26,7 @@ public static class PhotonCloud
     }
 
     /// <summary>Joins the room, made with the given properties if missing, with the player's own properties.</summary>
-    public static PhotonPlayer Join(string playerName, string roomName, Hashtable roomProperties, Hashtable playerProperties, byte maxPlayers = 4)
+    public static void Join(string playerName, string roomName, Hashtable roomProperties, Hashtable playerProperties, byte maxPlayers = 4)
     {
         PhotonPlayer p = Connect(playerName);
         if (p.room != null) PhotonNetwork.Remove(p);
@@ -39,7 +39,6 @@ public static class PhotonCloud
             PhotonNetwork.rooms.Add(r);
         }
         PhotonNetwork.Enter(p, r);
-        return p;
     }
 
     /// <summary>The player leaves its room and the cloud.</summary>
@@ -77,7 +76,8 @@ public static class PhotonCloud
         if (sent.Count > 1000) sent.RemoveAt(0);
     }
 
-    static PhotonView ViewOf(string playerName)
+    /// <summary>The view of the player's tank in my room.</summary>
+    public static PhotonView ViewOf(string playerName)
     {
         return PhotonNetwork.Views().Find(v => v.owner != null && v.owner.name == playerName);
     }

@@ -79,7 +79,7 @@ public static class PhotonNetwork
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!connected || inRoom || (!offline && rooms.Exists(r => r.name == roomName))) return false;
-        Room created = new Room { name = roomName, maxPlayers = roomOptions.maxPlayers, offline = offline };
+        Room created = new Room { name = roomName, maxPlayers = roomOptions.maxPlayers };
         if (roomOptions.customRoomProperties != null) created.customProperties.Merge(roomOptions.customRoomProperties);
         if (!offline) rooms.Add(created);
         Enter(player, created);
@@ -89,7 +89,7 @@ public static class PhotonNetwork
     public static bool JoinRoom(string roomName)
     {
         Room target = rooms.Find(r => r.name == roomName);
-        if (offline || inRoom || target == null || !target.open || target.playerCount >= target.maxPlayers)
+        if (offline || inRoom || target == null || target.playerCount >= target.maxPlayers)
         {
             Enqueue("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)32758, "Game does not exist or is full" } });
             return false;
@@ -98,10 +98,10 @@ public static class PhotonNetwork
         return true;
     }
 
-    /// <summary>Joins a visible, open, not full room whose properties equal the expected ones.</summary>
+    /// <summary>Joins a visible, not full room whose properties equal the expected ones.</summary>
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
     {
-        List<Room> fitting = rooms.FindAll(r => r.visible && r.open && r.playerCount < r.maxPlayers
+        List<Room> fitting = rooms.FindAll(r => r.visible && r.playerCount < r.maxPlayers
             && (expectedMaxPlayers == 0 || r.maxPlayers == expectedMaxPlayers) && Matches(r, expectedCustomRoomProperties));
         if (offline || inRoom || fitting.Count == 0)
         {

@@ -82,7 +82,6 @@ public class RoomInfo
     public string name { get; internal set; }
     public ExitGames.Client.Photon.Hashtable customProperties { get; internal set; } = new ExitGames.Client.Photon.Hashtable();
     internal int maxPlayers;
-    internal bool open = true;
     public bool visible { get; set; } = true;
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     public int playerCount { get { return players.Count; } }
@@ -92,7 +91,6 @@ public class RoomInfo
 public class Room : RoomInfo
 {
     internal int nextActor = 1;
-    internal bool offline;
 
     internal PhotonPlayer master
     {
