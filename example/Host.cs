@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
@@ -75,6 +76,8 @@ public static class Host
             case "join": Join(w[1], w.Length > 2 ? w[2] : null); break;
             case "shoot": Shoot(w[1], int.Parse(w[2])); break;
             case "rpc": PhotonCloud.Rpc(w[1], w[2], w.Length > 3 ? new object[] { int.Parse(w[3]) } : new object[0]); break;
+            case "props": PhotonNetwork.otherPlayers.First(p => p.name == w[1]).SetCustomProperties(new Hashtable { { w[2], int.Parse(w[3]) } }); break;
+            case "facebook": FacebookAccount.Id = w[1]; FacebookAccount.FriendIds = Ids(w, 2); FacebookAccount.InviteeIds = Ids(w, 3); break;
             case "leave": PhotonCloud.Leave(w[1]); break;
             case "quit": Application.Quit(); break;
             default: return "Unknown command: " + w[0];
@@ -83,6 +86,9 @@ public static class Host
     }
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>The comma list of ids at that place of the command, or none.</summary>
+    static string[] Ids(string[] w, int i) { return w.Length > i ? w[i].Split(',') : new string[0]; }
 
     /// <summary>An object by name: an active one first, else a hidden one.</summary>
     public static GameObject Find(string name)
@@ -127,6 +133,17 @@ public static class Host
             InputField field = g.GetComponent<InputField>();
             if (text != null && g.activeInHierarchy) s.Append("\n  " + g.name + ": " + text.text);
             if (field != null) s.Append("\n  " + g.name + ": " + field.text + (field.colors.normalColor.g < 1 ? " (marked)" : ""));
+            if (!g.activeInHierarchy) continue;
+            Slider slider = g.GetComponent<Slider>();
+            RectTransform rect = g.transform as RectTransform;
+            Image image = g.GetComponent<Image>();
+            Renderer renderer = g.GetComponent<Renderer>();
+            AudioSource audio = g.GetComponent<AudioSource>();
+            if (slider != null) s.Append("\n  " + g.name + ": value " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            if (rect != null) s.Append("\n  " + g.name + ": anchorMax " + rect.anchorMax);
+            if (image != null) s.Append("\n  " + g.name + ": colour " + image.color);
+            if (renderer != null) s.Append("\n  " + g.name + ": colour " + renderer.material.color);
+            if (audio != null) s.Append("\n  " + g.name + ": " + (audio.isPlaying ? "playing" : "not playing") + (audio.mute ? ", muted" : "") + ", sounds played " + audio.oneShots);
         }
         return s.ToString();
     }
@@ -144,7 +161,7 @@ public static class Host
         Engine.SetTouches(new Touch { fingerId = 1, position = to, phase = TouchPhase.Ended });
     }
 
-    /// <summary>Another client connects; with a room (mine by default) it joins it, and in my room its tank is made at a spawn point away from mine.</summary>
+    /// <summary>Another client connects; with a room (mine by default) it joins it, and in my room its tank is made at a spawn point away from mine, named after it.</summary>
     static void Join(string player, string roomName)
     {
         if (roomName == null && PhotonNetwork.inRoom) roomName = PhotonNetwork.room.name;
@@ -164,7 +181,7 @@ public static class Host
         Transform[] free = GameObject.Find("SpawnPoints").transform.Cast<Transform>()
             .Where(t => myTank == null || (t.position - myTank.transform.position).magnitude > 2).ToArray();
         Transform point = free[UnityEngine.Random.Range(0, free.Length)];
-        PhotonCloud.MakeTank(player, "Tank0", point.position, point.rotation);
+        PhotonCloud.MakeTank(player, "Tank0", point.position, point.rotation).name = player;
     }
 
     /// <summary>The player's tank fires at my tank: the shot type, then the turret's rotation, through the stream.</summary>

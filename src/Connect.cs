@@ -205,7 +205,7 @@ public class Connect : Photon.MonoBehaviour {
     void OnPhotonRandomJoinFailed()
     {
         int map = mapToJoin == -1 ? Random.Range(0, maps.Length) : mapToJoin;
-        createRoom(map, false, 4, typeToJoin == -1 ? (int)GameType.FreeForAll : typeToJoin);
+        createRoom(map, false, 4, typeToJoin);
     }
 
     public void createRoom(int id, bool offline, int maxPlayers, int gameType)
@@ -215,7 +215,7 @@ public class Connect : Photon.MonoBehaviour {
         options.maxPlayers = (byte)maxPlayers;
         options.customRoomProperties = new Hashtable();
         options.customRoomProperties["map"] = id;
-        options.customRoomProperties["type"] = gameType;
+        options.customRoomProperties["type"] = gameType == -1 ? (int)GameType.FreeForAll : gameType;
         options.customRoomProperties["gameTime"] = 5;
         options.customRoomPropertiesForLobby = new string[] { "map", "type" };
         PhotonNetwork.CreateRoom(id + "-" + Random.Range(1000, 100000), options, TypedLobby.Default);
@@ -272,6 +272,7 @@ public class Connect : Photon.MonoBehaviour {
     {
         Transform point = getRandomPosition((int)PhotonNetwork.player.customProperties["team"]);
         myTank = PhotonNetwork.Instantiate("Tank" + myTankType, point.position, point.rotation, 0);
+        lifeRect.anchorMax = new Vector2(1, 1);
     }
 
     // IN A STARTED TEAM MATCH THE RED TEAM TAKES THE FIRST HALF OF THE POINTS, BLUE THE SECOND

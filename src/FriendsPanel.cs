@@ -215,6 +215,7 @@ public class FriendsPanel : Photon.MonoBehaviour {
             {
                 GameObject.Destroy(child.gameObject);
             }
+            firstShow = false;
 
             Connect.connectOBJ.friendsUpdate(DraroZa.Decode(newFriendList.text));
             ScrollContent.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);

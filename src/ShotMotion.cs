@@ -117,19 +117,18 @@ public class ShotMotion : Photon.MonoBehaviour {
             velocity = new Vector3(0, 0, 0);
             if (other.tag == "Player" && other.GetComponent<PhotonView>().isMine)
             {
-                // Shooter power card 3 adds 5 damage; this adds to the field itself, so a second
-                // hit on the same shot would add again.
-                damage += owner != null && (int)owner.customProperties["powerCard"] == 3 ? 5 : 0;
+                // Shooter power card 3 adds 5 damage to each hit.
+                int power = owner != null && (int)owner.customProperties["powerCard"] == 3 ? 5 : 0;
                 if (Connect.connectOBJ.nowGameType == 1 && Connect.connectOBJ.realStart)
                 {
                     // In team mode damage only lands on a different team.
                     if (((int)PhotonNetwork.player.customProperties["team"]) != ((int)owner.customProperties["team"]))
-                        other.GetComponent<HealthSystem>().addDamage(damage, owner != null ? owner.ID : -1);
+                        other.GetComponent<HealthSystem>().addDamage(damage + power, owner != null ? owner.ID : -1);
                 }
                 else
                 {
                     if(!(ptype == 2 && owner.isLocal && !other.name.Contains("RoboTank")))
-                        other.GetComponent<HealthSystem>().addDamage(damage, owner != null ? owner.ID : -1);
+                        other.GetComponent<HealthSystem>().addDamage(damage + power, owner != null ? owner.ID : -1);
                 }
             }
             if (transform.GetComponent<MeshRenderer>() != null)

@@ -93,10 +93,12 @@ public class MatchTests : GameTest
         Assert.Equal(100, MyHealth.health);
         Hub.myPowerCard = -1;
         PhotonNetwork.otherPlayers[0].customProperties["powerCard"] = 3;
-        HitBy("Bob", 1);
-        Assert.Equal(75, MyHealth.health);
+        Vector3 me = Hub.myTank.transform.position;
+        Host.Find("Bob").transform.position = me - me.normalized * 4;
+        Run("shoot Bob 6", "wait 0.5");
+        Assert.Equal(20, MyHealth.health); // a laser's two parts hit, 35 + 5 each
         Hub.myPowerCard = 2;
-        HitBy("Bob", 3);
+        HitBy("Bob", 1);
         Assert.Equal(0, MyHealth.health);
         Run("wait 4");
         Assert.True(Hub.myTank);
@@ -127,6 +129,7 @@ public class MatchTests : GameTest
         Assert.False(Hub.myTank);
         Run("wait 1");
         Assert.Equal(100, MyHealth.health);
+        Assert.Equal(1, Hub.lifeRect.anchorMax.x);
         Assert.False(Active("LogPanel"));
         Run("wait 0.3");
         DriveTo(new Vector3(0, 0, 9));
@@ -245,7 +248,7 @@ public class MatchTests : GameTest
     public void AnotherPlayersTankWearsItsColourAndTeamAndItsReportedDeathIsMyKill()
     {
         ToRealMatch();
-        TankSerializer bob = Named("Tank0(Clone)").Select(t => t.GetComponent<TankSerializer>()).Single(t => !t.photonView.isMine);
+        TankSerializer bob = Host.Find("Bob").GetComponent<TankSerializer>();
         Vector3 color = (Vector3)bob.photonView.owner.customProperties["Color"];
         Assert.Equal(new Color(color.x, color.y, color.z), bob.body.material.color);
         Assert.Equal(new Color(0, 0, 1), bob.teamColor.material.color);

@@ -136,8 +136,8 @@ public class MenuTests : GameTest
         ToMenu("Bob");
         Run("click Logout logout", "wait 0.2");
         ToMenu("Ann");
-        Run("click Menu togglePanel 3", "click FriendsPanel showPopup AddFriendPopup", "type FriendNickname Bob", "click FriendsPanel addFriend FriendNickname");
-        Run("type FriendNickname Nobody", "click FriendsPanel addFriend FriendNickname", "wait 0.2");
+        Run("click Menu togglePanel 3", "click FriendsPanel showPopup AddFriendPopup", "type FriendNickname Nobody", "click FriendsPanel addFriend FriendNickname");
+        Run("type FriendNickname Bob", "click FriendsPanel addFriend FriendNickname", "wait 0.2");
         Assert.Equal(new[] { "Bob" }, Hub.friends);
         Assert.Equal("Offline", Text("Status"));
         Run("join Bob 4-9", "wait 4");
@@ -187,6 +187,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, PhotonNetwork.playerList.Length);
         Run("click ExitPanel exitBattle", "wait 0.5", "click CustemPanel connectToMap 5", "wait 0.5");
         Assert.Equal(7, Application.loadedLevel);
+        Assert.Equal(0, Hub.nowGameType); // a room made in the "Any" mode is a free-for-all
         Assert.Single(PhotonNetwork.playerList);
     }
 
