@@ -68,14 +68,15 @@ public class FBBtn : MonoBehaviour {
         }                
         IDictionary<string, object> res = fbr.ResultDictionary;
         Connect.FBUserId = (string)res["id"];
-        email = (string)res["email"];
+        email = res.ContainsKey("email") ? (string)res["email"] : null;
         fbid = (string)res["id"];
-        fbwww = Connect.sendRequest("action=fblogin&id=" + fbid + "&email=" + email + "&fb_token=" + AccessToken.CurrentAccessToken.TokenString);
+        fbwww = Connect.sendRequest("action=fblogin&id=" + fbid + "&email=" + WWW.EscapeURL(email) + "&fb_token=" + AccessToken.CurrentAccessToken.TokenString);
         fbChecked = 2;
     }
 
     public void showPopup()
     {
+        CancelInvoke("deActivePopup");
         nicknamePopup.SetActive(true);
         nicknamePopup.GetComponent<Animation>()["popup"].speed = -1f;
         nicknamePopup.GetComponent<Animation>()["popup"].time = nicknamePopup.GetComponent<Animation>()["popup"].length; 
@@ -128,7 +129,7 @@ public class FBBtn : MonoBehaviour {
                 return;
             }     
             
-            if (str.Substring(0, 5) == "true:")
+            if (str.StartsWith("true:"))
             {
                 PlayerPrefs.SetInt("facebookLogin", 1);              
                 Connect.connectOBJ.setUserInfo(str);

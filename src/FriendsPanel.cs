@@ -209,7 +209,7 @@ public class FriendsPanel : Photon.MonoBehaviour {
 
     void Update()
     {
-        if (addFriendReq == 2 && newFriendList.isDone)
+        if (addFriendReq == 2 && newFriendList.isDone && newFriendList.error == null)
         {
             foreach (Transform child in ScrollContent)
             {

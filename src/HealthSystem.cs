@@ -142,9 +142,9 @@ public class HealthSystem : Photon.MonoBehaviour {
     {
         if(other.tag == "Danger")
         {
-            // Touching a "Danger" trigger deals 100, enough to kill from full health whatever the
-            // power card.
-            addDamage(100, PhotonNetwork.player.ID);
+            // Touching a "Danger" trigger deals damage beyond any health, enough to kill whatever
+            // the power card.
+            addDamage(int.MaxValue, PhotonNetwork.player.ID);
         }
     }
 }

@@ -33,11 +33,15 @@ public class IFBBtn : MonoBehaviour {
 
     void fblogin(IResult fbr)
     {        
+        if (fbr.Error != null)
+            return;
         FB.API("/me?fields=id,email,name", HttpMethod.GET, myInfo);
     }
 
     void myInfo(IGraphResult fbr)
     {
+        if (fbr.Error != null)
+            return;
         IDictionary<string, object> res = fbr.ResultDictionary;
         
         fbwww = Connect.sendRequest("action=ifb&id=" + (string)res["id"] + "&email=" + WWW.EscapeURL(Connect.connectOBJ.email) + "&fb_token=" + AccessToken.CurrentAccessToken.TokenString);

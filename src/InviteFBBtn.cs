@@ -29,7 +29,7 @@ public class InviteFBBtn : MonoBehaviour {
             int sentFR = 0;
             foreach (string toid in toids)
             {
-                if (excludeIdsS.IndexOf(toid)==-1)
+                if (System.Array.IndexOf(excludeIdsS.Split(','), toid)==-1)
                 {
                     excludeIdsS += "," + toid;
                     sentFR++;

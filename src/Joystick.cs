@@ -44,7 +44,7 @@ public class Joystick : MonoBehaviour
             return;
         }
 
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && shootingEnabled && Input.touchCount == 0)
         {
             fireController.Shot(Input.mousePosition);
         }

@@ -28,7 +28,7 @@ public class LoginPanel : MonoBehaviour {
     void Update() {
         if (loginChecked==2 && loginwww.isDone && loginwww.error==null) {
             string result=DraroZa.Decode(loginwww.text);
-            if (result.Substring(0,5)=="true:") {
+            if (result.StartsWith("true:")) {
                 Connect.connectOBJ.googleAnalytics.LogEvent("Login","Noraml Login",string.Empty,0);
                 //save user info
                 PlayerPrefs.SetString("email",email.text);
@@ -83,7 +83,7 @@ public class LoginPanel : MonoBehaviour {
     public static bool IsValidEmail(string email)
     {
         string MatchEmailPattern =
-            @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$";
+            @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$";
 
         return Regex.IsMatch(email, MatchEmailPattern);
     }

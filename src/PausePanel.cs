@@ -15,6 +15,7 @@ public class PausePanel : MonoBehaviour {
     }
     public static void showPanel() {
         Joystick.joystickEnabled = false;
+        pausePanel.GetComponent<PausePanel>().CancelInvoke("deActive");
         pausePanel.SetActive(true);
         pausePanel.GetComponent<Animation>()["popup"].speed=-1;
         pausePanel.GetComponent<Animation>()["popup"].time=pausePanel.GetComponent<Animation>()["popup"].length;

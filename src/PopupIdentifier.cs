@@ -9,7 +9,8 @@ public class PopupIdentifier : MonoBehaviour {
     }
 
     public static void show(string title,string text,bool enabled = true) {
-        if (!popupObj.GetActive()) {
+        popupObj.GetComponent<PopupIdentifier>().CancelInvoke("deActive");
+        if (!popupObj.GetActive() || popupObj.GetComponent<Animation>()["popup"].speed==1) {
 			popupObj.SetActive(true);
 			popupObj.GetComponent<Animation>()["popup"].speed=-1;
 			popupObj.GetComponent<Animation>()["popup"].time=popupObj.GetComponent<Animation>()["popup"].length;

@@ -21,7 +21,7 @@ public class RegisterPanel : MonoBehaviour {
     void Update() {
         if (registerChecked==2 && registerwww.isDone && registerwww.error==null) {
             string result=DraroZa.Decode(registerwww.text);
-            if (result.Substring(0,5)=="true:") {
+            if (result.StartsWith("true:")) {
                 Connect.connectOBJ.googleAnalytics.LogEvent("Login","Noraml Register",string.Empty,0);
                 //save user info
                 PlayerPrefs.SetString("email",email.text);

@@ -34,16 +34,15 @@ public class RoboTankFire : Photon.MonoBehaviour {
             return;
         Vector3 vec = (target.transform.position - transform.position);
         RaycastHit hit;
-        // The hit result is read without checking the return value, so a ray that hits nothing
-        // leaves hit.collider null.
-        Physics.Raycast(transform.position,vec,out hit);
+        // A ray that hits nothing leaves hit.collider null, and the turret keeps its last aim.
+        bool isDidHit = Physics.Raycast(transform.position,vec,out hit);
         float tmp = vec.z;
         // Swaps x and z with a sign change, turning the aim direction 90 degrees about the
         // vertical to match the turret model's forward axis.
         vec.z = -vec.x;
         vec.x = tmp;
         vec.y = 0;
-        if (hit.collider.tag == "Player" || hit.collider.tag == "Danger")
+        if (isDidHit && (hit.collider.tag == "Player" || hit.collider.tag == "Danger"))
         {
             turret.rotation = Quaternion.LookRotation(vec);
             lastTurretRotation = turret.rotation;

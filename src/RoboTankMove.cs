@@ -77,7 +77,7 @@ public class RoboTankMove : MonoBehaviour {
             vec.y = 0;
             myRigidBody.AddForce(vec, ForceMode.VelocityChange);
         }
-        else
+        else if (Quaternion.Angle(transform.rotation, neededRotation) < 1)
         {
             RaycastHit hitF;
             Physics.Raycast(transform.position, transform.forward, out hitF);
@@ -95,8 +95,8 @@ public class RoboTankMove : MonoBehaviour {
                 neededRotation *= Quaternion.Euler(0, -90, 0);
             }
         }
-        // neededRotation accumulates 90 degree steps while blocked; the Lerp smooths the body
-        // toward it.
+        // A blocked robot adds the next 90 degree step only once the body has finished the last
+        // one; the Lerp smooths the body toward it.
         transform.rotation = Quaternion.Lerp(transform.rotation,neededRotation,Time.deltaTime*8);
     }
 

@@ -97,7 +97,7 @@ public class ShopPanel : MonoBehaviour {
         if (!ok && Connect.connectOBJ.addCns(-price))
         {
             UiAudioManger.UAM.play(2);
-            Connect.connectOBJ.tanks[weaponID] = int.Parse(System.DateTime.UtcNow.AddDays(3).ToString("yyyyMMddHH"));
+            Connect.connectOBJ.tanks[weaponID] = int.Parse(System.DateTime.UtcNow.AddDays(day).ToString("yyyyMMddHH"));
             Connect.connectOBJ.updAsi();
 
             TopBar.topbar.updateUI();
@@ -132,7 +132,7 @@ public class ShopPanel : MonoBehaviour {
         if (!ok && Connect.connectOBJ.addCns(-price))
         {
             UiAudioManger.UAM.play(2);
-            Connect.connectOBJ.powers[weaponID] = int.Parse(System.DateTime.UtcNow.AddDays(3).ToString("yyyyMMddHH"));
+            Connect.connectOBJ.powers[weaponID] = int.Parse(System.DateTime.UtcNow.AddDays(day).ToString("yyyyMMddHH"));
             Connect.connectOBJ.updAsi();
 
             TopBar.topbar.updateUI();

@@ -121,13 +121,13 @@ public class ShotMotion : Photon.MonoBehaviour {
                 int power = owner != null && (int)owner.customProperties["powerCard"] == 3 ? 5 : 0;
                 if (Connect.connectOBJ.nowGameType == 1 && Connect.connectOBJ.realStart)
                 {
-                    // In team mode damage only lands on a different team.
-                    if (((int)PhotonNetwork.player.customProperties["team"]) != ((int)owner.customProperties["team"]))
+                    // In team mode damage only lands on a different team, or from a robot.
+                    if (owner == null || ((int)PhotonNetwork.player.customProperties["team"]) != ((int)owner.customProperties["team"]))
                         other.GetComponent<HealthSystem>().addDamage(damage + power, owner != null ? owner.ID : -1);
                 }
                 else
                 {
-                    if(!(ptype == 2 && owner.isLocal && !other.name.Contains("RoboTank")))
+                    if(!(ptype == 2 && owner != null && owner.isLocal && !other.name.Contains("RoboTank")))
                         other.GetComponent<HealthSystem>().addDamage(damage + power, owner != null ? owner.ID : -1);
                 }
             }

@@ -14,9 +14,13 @@ public class LoginTests : GameTest
         Run("type Email ann@example", "click LoginPanel login");
         Assert.False(Active("Popup"));
         Assert.Equal(new Color(1, .8f, .8f), Host.Find("Email").GetComponent<InputField>().colors.normalColor);
+        Run("type Email ann@example.info", "click LoginPanel login");
+        Assert.True(Active("Popup")); // a four-letter domain is sent
         Run("type Email ann@example.com", "type Password nope", "click LoginPanel login");
         Assert.Equal("Login Failed", Text("PopupTitle"));
         Assert.Equal(0, Application.loadedLevel);
+        Run("click PopupOK hide", "click LoginPanel login", "wait 0.5");
+        Assert.True(Active("Popup")); // shown again while still hiding, it stays
     }
 
     [Fact]
@@ -70,9 +74,13 @@ public class LoginTests : GameTest
     [Fact]
     public void FacebookLoginAsksANewAccountForANicknameAndLogsAKnownOneStraightIn()
     {
+        Register("ann@example.com", "Ann");
+        Host.Start(Hub.serverURL);
         PlayerPrefs.SetInt("training", 1);
         Run("click FBBtn click");
         Assert.True(Active("NicknamePopup"));
+        Run("type FBNickname Ann", "click FBBtn addFacebook", "wait 0.5");
+        Assert.True(Active("NicknamePopup")); // a taken nickname asks again
         Run("type FBNickname Fay", "click FBBtn addFacebook", "wait 0.2");
         Assert.Equal("Fay", Text("Nickname"));
         Host.Start(Hub.serverURL);
@@ -80,6 +88,13 @@ public class LoginTests : GameTest
         Run("click FBBtn click", "wait 0.2");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(FacebookAccount.Email, Hub.email);
+        string email = FacebookAccount.Email;
+        FacebookAccount.Email = null; // the email permission declined
+        Host.Start(Hub.serverURL);
+        PlayerPrefs.SetInt("training", 1);
+        Run("click FBBtn click", "wait 0.2");
+        FacebookAccount.Email = email;
+        Assert.Equal("Fay", Hub.nickname);
     }
 
     [Fact]

@@ -132,6 +132,7 @@ public class MatchTests : GameTest
         Assert.Equal(1, Hub.lifeRect.anchorMax.x);
         Assert.False(Active("LogPanel"));
         Run("wait 0.3");
+        Hub.myPowerCard = 4; // no power card outlives the danger zone
         DriveTo(new Vector3(0, 0, 9));
         Assert.Equal("Killed by Ann", Text("LogMessage"));
         Assert.Equal("Deaths: 2", Text("deaths"));
@@ -146,6 +147,12 @@ public class MatchTests : GameTest
         Vector3[] at = robots.Select(r => r.transform.position).ToArray();
         Run("wait 1");
         Assert.All(robots, r => Assert.NotEqual(at[System.Array.IndexOf(robots, r)], r.transform.position));
+        Hub.MakeNewRobo();
+        GameObject robot = Named("RoboTank(Clone)").Except(robots).Single();
+        robot.transform.position = new Vector3(17, 0, 0); // 3 units off the wall it faces
+        Run("wait 1");
+        Assert.Equal(0, robot.transform.right.x, 1); // one quarter turn, then along the wall
+        Object.Destroy(robot);
         bool turned = false, shot = false;
         for (int i = 0; i < 100 && !(turned && shot); i++, Run("wait 0.1"))
         {
@@ -198,6 +205,10 @@ public class MatchTests : GameTest
         Assert.Equal(100, MyHealth.health);
         HitBy("Bob", 1);
         Assert.Equal(80, MyHealth.health);
+        Vector3 me = Hub.myTank.transform.position, from = me - me.normalized * 3;
+        Object.Instantiate(Hub.roboTank.GetComponent<RoboTankFire>().shot, from, Quaternion.LookRotation(me - from)); // a robot's last shot
+        Run("wait 1");
+        Assert.Equal(60, MyHealth.health);
     }
 
     [Fact]

@@ -114,13 +114,17 @@ public class MenuTests : GameTest
         Run("click ShopPanel buyWeapon 2,100,10");
         Assert.Equal(5, Hub.weapons[2]);
         Assert.Equal("Coins: 50", Text("CoinsText"));
-        Run("click ShopPanel changeScreen 2", "click ShopPanel buyTank 2,50,3");
+        Run("click ShopPanel changeScreen 2", "click ShopPanel buyTank 2,50,7");
+        Assert.Equal(int.Parse(System.DateTime.UtcNow.AddDays(7).ToString("yyyyMMddHH")), Hub.tanks[2]);
         Assert.Equal(2, Hub.myTankType);
         Assert.True(Active("TankPreview2"));
         Assert.Equal("USED", Text("TankText2"));
         Run("click ShopPanel changeScreen 3", "click ShopPanel buyPower 1,20,3");
         Assert.Equal(-1, Hub.myPowerCard);
         Assert.Equal("BUY", Text("PowerText1"));
+        Hub.cns += 20;
+        Run("click ShopPanel buyPower 1,20,5");
+        Assert.Equal(int.Parse(System.DateTime.UtcNow.AddDays(5).ToString("yyyyMMddHH")), Hub.powers[1]);
         Relogin();
         Assert.Equal(0, Hub.cns - 27);
         Assert.Equal(2, Hub.myTankType);
@@ -140,6 +144,11 @@ public class MenuTests : GameTest
         Run("type FriendNickname Bob", "click FriendsPanel addFriend FriendNickname", "wait 0.2");
         Assert.Equal(new[] { "Bob" }, Hub.friends);
         Assert.Equal("Offline", Text("Status"));
+        string url = Hub.serverURL;
+        Hub.serverURL = "http://127.0.0.1:1/"; // no server: the request fails
+        Run("type FriendNickname Cy", "click FriendsPanel addFriend FriendNickname", "wait 0.2");
+        Hub.serverURL = url;
+        Assert.Equal(new[] { "Bob" }, Hub.friends);
         Run("join Bob 4-9", "wait 4");
         Assert.Equal("Online, Inside 'Harbor' Room", Text("Status"));
         Assert.Equal("Online Friends:1", Text("OnlineFriends"));

@@ -67,7 +67,7 @@ namespace Facebook.Unity
 
         public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
-        /// <summary>Answers "/me" with the account's id, email and name, and "me/friends" with its friends' ids.</summary>
+        /// <summary>Answers "/me" with the account's id, email (none when it has none) and name, and "me/friends" with its friends' ids.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
             Result result = new Result { ResultDictionary = new Dictionary<string, object>() };
@@ -81,7 +81,7 @@ namespace Facebook.Unity
             else
             {
                 result.ResultDictionary["id"] = FacebookAccount.Id;
-                result.ResultDictionary["email"] = FacebookAccount.Email;
+                if (FacebookAccount.Email != null) result.ResultDictionary["email"] = FacebookAccount.Email;
                 result.ResultDictionary["name"] = FacebookAccount.Name;
             }
             callback?.Invoke(result);

@@ -101,6 +101,12 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float dot = Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w);
+            return (float)Math.Acos(Math.Min(dot, 1)) * 2 / Mathf.Deg2Rad;
+        }
+
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);

@@ -218,5 +218,10 @@ namespace UnityEngine
         {
             Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
+        }
     }
 }
