@@ -5,7 +5,7 @@ public class ForgetPanel : MonoBehaviour
 {
     public GameObject loginPanel;
     public InputField email;
-    WWW forgetrwww;
+    WWW forgetwww;
     int forgetChecked;
     ColorBlock normalColor, errorColor;
 
@@ -18,8 +18,8 @@ public class ForgetPanel : MonoBehaviour
 
     void Update()
     {
-        if (forgetChecked == 2 && forgetrwww.isDone && forgetrwww.error==null) { 
-			string str = DraroZa.Decode(forgetrwww.text);
+        if (forgetChecked == 2 && forgetwww.isDone && forgetwww.error==null) { 
+			string str = DraroZa.Decode(forgetwww.text);
 			if (str == "true")
             {
 				PopupIdentifier.show("Forget..", "Your key has just been sent to your email. Check it to complete the process.", true);
@@ -30,7 +30,7 @@ public class ForgetPanel : MonoBehaviour
 			}			
             forgetChecked = 1;			
 		}
-        else if (forgetChecked == 2 && forgetrwww.error != null)
+        else if (forgetChecked == 2 && forgetwww.error != null)
         {
 			PopupIdentifier.show("Forget Failed", "Sorry, there is an error with internet connection", true);
             forgetChecked = 1;
@@ -47,7 +47,7 @@ public class ForgetPanel : MonoBehaviour
             return;
         }
         forgetChecked = 2;
-        forgetrwww = Connect.sendRequest("action=forgotPassKey&email=" + WWW.EscapeURL(email.text));
+        forgetwww = Connect.sendRequest("action=forgotPassKey&email=" + WWW.EscapeURL(email.text));
 		PopupIdentifier.show("Forget..", "Please wait. An email will be sent to you shortly.", false);
     } 
        

@@ -44,11 +44,11 @@ public class HealthSystem : Photon.MonoBehaviour {
             {
                 // Power card 2 keeps the tank alive for 5 seconds after lethal damage before the
                 // death is broadcast.
-                Invoke("sendRCPBExplosion",5);
+                Invoke("sendRPCBExplosion",5);
             }
             else
             {
-                sendRCPBExplosion();
+                sendRPCBExplosion();
             }
 			Vibration.vibrate(200);
 			return true;
@@ -104,7 +104,7 @@ public class HealthSystem : Photon.MonoBehaviour {
         return false;
     }
 
-    void sendRCPBExplosion()
+    void sendRPCBExplosion()
     {
         photonView.RPC("showBExplosion",PhotonTargets.All,lastShotOwnerID);
     }

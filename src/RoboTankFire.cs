@@ -67,10 +67,10 @@ public class RoboTankFire : Photon.MonoBehaviour {
         sh.owner = null;
         sh.roboColor = myRoboColor;
         // Reload time is random between 0.3 and 0.6 seconds.
-        Invoke("relode", Random.Range(0.3f, 0.6f));
+        Invoke("reload", Random.Range(0.3f, 0.6f));
     }
 
-    void relode()
+    void reload()
     {
         loaded = true;
     }

@@ -12,7 +12,7 @@ public class TrainingController : MonoBehaviour {
     GameObject objectToHide;
 
 
-    bool fireShowen = false;
+    bool fireShown = false;
 	// Use this for initialization
 	void Start () {
         Invoke("showMove",1);
@@ -69,11 +69,11 @@ public class TrainingController : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if(!fireShowen)
+        if(!fireShown)
         {
             // The fire popup appears the first time anything enters this trigger.
             changeEvent(1);
-            fireShowen = true;
+            fireShown = true;
         }
     }
 }
