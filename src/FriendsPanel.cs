@@ -92,7 +92,7 @@ public class FriendsPanel : Photon.MonoBehaviour {
             int mpid = int.Parse(room.Split('-')[0]);
             st = "Online, Inside '"+ Connect.connectOBJ.maps[mpid] +"' Room" ;            
         }
-        GameObject np = (GameObject)Instantiate(itemPrefab);
+        GameObject np = Instantiate(itemPrefab);
         np.name = "FI." + room;
         np.transform.SetParent(ScrollContent);
         np.transform.SetSiblingIndex(index);

@@ -11,7 +11,6 @@ public class GuestBtn : MonoBehaviour {
         Connect.connectOBJ.cns = 27;
         Connect.connectOBJ.webkey = string.Empty;
         Connect.connectOBJ.friends = new string[0];
-        Connect.connectOBJ.weapons = new int[] { 0, 10, 5, 3, 3, 3, 3 };
         string[] items = new string[] { "0,10,5,3,3,3,3", string.Empty, string.Empty, string.Empty };
         Connect.connectOBJ.weapons = Connect.connectOBJ.MakeItems(items, 0);
         Connect.connectOBJ.tanks = Connect.connectOBJ.MakeItems(items, 1);

@@ -23,11 +23,10 @@ public class InviteFBBtn : MonoBehaviour {
 
     void appRequestCallback(IAppRequestResult FBR)
     {
-        IEnumerable<string> toids = FBR.To;
         if (!string.IsNullOrEmpty(FBR.RequestID))
         {
             int sentFR = 0;
-            foreach (string toid in toids)
+            foreach (string toid in FBR.To)
             {
                 if (System.Array.IndexOf(excludeIdsS.Split(','), toid)==-1)
                 {

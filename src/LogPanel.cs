@@ -43,7 +43,7 @@ public class LogPanel : Photon.MonoBehaviour {
         if (endMatch && Connect.connectOBJ.nowGameType == (int)Connect.GameType.TeamDeathMatch)
         {
             teamText.gameObject.SetActive(true);
-            float myTeam = (int)PhotonNetwork.player.customProperties["team"];
+            int myTeam = (int)PhotonNetwork.player.customProperties["team"];
             int winnerTeam = -1;
             if (int.Parse(redTeam.text)>int.Parse(blueTeam.text)) {
                 winnerTeam=0;
@@ -54,7 +54,7 @@ public class LogPanel : Photon.MonoBehaviour {
             if (winnerTeam==-1) {
                 teamText.text="DRAW!";
             } else {
-                if (winnerTeam==(int)myTeam) {
+                if (winnerTeam==myTeam) {
                     teamText.text="VICTORY!";
                 } else {
                     teamText.text="DEFEATE!";

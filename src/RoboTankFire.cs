@@ -60,8 +60,8 @@ public class RoboTankFire : Photon.MonoBehaviour {
         loaded = false;
         anim.Stop();
         anim.Play();
-        GameObject shObj = (GameObject)Instantiate(sFire, firePosition.position, firePosition.rotation);
-        ShotMotion sh= ((GameObject)Instantiate(shot, firePosition.position, firePosition.rotation)).GetComponentInChildren<ShotMotion>();
+        Instantiate(sFire, firePosition.position, firePosition.rotation);
+        ShotMotion sh= Instantiate(shot, firePosition.position, firePosition.rotation).GetComponentInChildren<ShotMotion>();
         // A null owner marks the shot as robot fire, so ShotMotion uses roboColor and reports the
         // shooter as -1.
         sh.owner = null;

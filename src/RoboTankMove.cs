@@ -111,8 +111,7 @@ public class RoboTankMove : MonoBehaviour {
             target = hitPlayers[i].gameObject;
             Vector3 vec = (target.transform.position - transform.position);
             RaycastHit hit;
-            bool isDidHit = Physics.Raycast(transform.position, vec, out hit);
-            if(isDidHit)
+            if(Physics.Raycast(transform.position, vec, out hit))
             {
                 if(hit.collider.tag == "Player")
                 {
