@@ -68,11 +68,11 @@ public class CustemPanel : Photon.MonoBehaviour
         {
             gameType.text = "Mode: ◄ Any ►";
         }
-        if (type == 0)
+        if (type == (int)Connect.GameType.FreeForAll)
         {
             gameType.text = "Mode: ◄ Death Match ►";
         }
-        if (type == 1)
+        if (type == (int)Connect.GameType.TeamDeathMatch)
         {
             gameType.text = "Mode: ◄ Team Death Match ►";
         }

@@ -14,7 +14,7 @@ public class OrderUpdater : MonoBehaviour {
 
         // ONLY IF TEAM MATCH BECOME VISIBLE
         gameType=Connect.connectOBJ.nowGameType;
-        if (gameType==1) {
+        if (gameType==(int)Connect.GameType.TeamDeathMatch) {
             redTeam.transform.parent.gameObject.SetActive(true);
             blueTeam.transform.parent.gameObject.SetActive(true);
         }
@@ -39,7 +39,7 @@ public class OrderUpdater : MonoBehaviour {
                 }
 
                 //IF GAMETYPE IS TEAM GET ALL KILLS FOR EACH TEAM
-                if (gameType==1) {
+                if (gameType==(int)Connect.GameType.TeamDeathMatch) {
                     if ((int)player.customProperties["team"]==0) {
                         redKills+=otherKills;
                     } else {
@@ -62,7 +62,7 @@ public class OrderUpdater : MonoBehaviour {
             myText.text=rank+rankS;
 
             //UPDATE TEAM KILLS IN TEAM MATCH
-            if (gameType==1) {
+            if (gameType==(int)Connect.GameType.TeamDeathMatch) {
                 if ((int)PhotonNetwork.player.customProperties["team"]==0) {
                     redKills+=myKills;
                 } else {

@@ -24,7 +24,7 @@ public class RoboTankMove : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        if (Connect.connectOBJ.nowGameType == 1)
+        if (Connect.connectOBJ.nowGameType == (int)Connect.GameType.TeamDeathMatch)
         {
             teamColor.SetActive(true);
         }

@@ -119,7 +119,7 @@ public class ShotMotion : Photon.MonoBehaviour {
             {
                 // Shooter power card 3 adds 5 damage to each hit.
                 int power = owner != null && (int)owner.customProperties["powerCard"] == 3 ? 5 : 0;
-                if (Connect.connectOBJ.nowGameType == 1 && Connect.connectOBJ.realStart)
+                if (Connect.connectOBJ.nowGameType == (int)Connect.GameType.TeamDeathMatch && Connect.connectOBJ.realStart)
                 {
                     // In team mode damage only lands on a different team, or from a robot.
                     if (owner == null || ((int)PhotonNetwork.player.customProperties["team"]) != ((int)owner.customProperties["team"]))

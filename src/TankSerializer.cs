@@ -40,7 +40,7 @@ public class TankSerializer : Photon.MonoBehaviour, IPunObservable {
         {
             teamColor.material = blueColor;
         }
-        if (Connect.connectOBJ.nowGameType == 1)
+        if (Connect.connectOBJ.nowGameType == (int)Connect.GameType.TeamDeathMatch)
         {
             teamColor.gameObject.SetActive(true);
         }
