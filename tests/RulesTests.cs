@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The account, level, coin and team rules that the jobs rest on.</summary>
+/// <summary>The account, level, coin and team rules that the game rests on.</summary>
 public class RulesTests : GameTest
 {
     [Fact]
