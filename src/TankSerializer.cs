@@ -51,12 +51,12 @@ public class TankSerializer : Photon.MonoBehaviour, IPunObservable {
 	}
 
 
-    public void shotActive(Quaternion turret,int type = -1)
+    public void shotActive(Quaternion rotation,int type = -1)
     {
         // Stores the shot so the next serialization pass sends it once to other clients.
         shotType = type;
-        turretRotation = turret;
-        fireC.addShot(turret, shotType);
+        turretRotation = rotation;
+        fireC.addShot(rotation, shotType);
     }
 
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
